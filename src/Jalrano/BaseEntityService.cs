@@ -1,4 +1,5 @@
 using Microsoft.EntityFrameworkCore;
+using Jalrano.DependencyInjection;
 using System.Collections.Generic;
 
 namespace Jalrano;

@@ -1,0 +1,56 @@
+using Jalrano;
+using Jalrano.DependencyInjection;
+using Jalrano.Utility;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+
+namespace Jalrano.Tests;
+
+public interface ISingletonProbe
+{
+}
+
+public class SingletonProbe : ISingletonProbe, ISingleton
+{
+}
+
+public class TransientProbe : ITransient
+{
+}
+
+public class ScopedProbe : IService
+{
+}
+
+public record StartupSeen(IConfiguration Configuration);
+
+public class ProbeStartup : IAppStartup
+{
+    public void ConfigureServices(IServiceCollection services, IConfiguration configuration)
+    {
+        services.AddSingleton(new StartupSeen(configuration));
+    }
+}
+
+public class RegistrationTests
+{
+    [Fact]
+    public void AddRegInject_RegistersMarkedClassesByLifetimeAndRunsStartups()
+    {
+        var services = new ServiceCollection();
+        var configuration = new ConfigurationBuilder().Build();
+
+        services.AddRegInject(configuration);
+
+        Assert.Contains(services, d => d.ServiceType == typeof(ISingletonProbe) && d.ImplementationType == typeof(SingletonProbe) && d.Lifetime == ServiceLifetime.Singleton);
+        Assert.Contains(services, d => d.ServiceType == typeof(TransientProbe) && d.ImplementationType == typeof(TransientProbe) && d.Lifetime == ServiceLifetime.Transient);
+        Assert.Contains(services, d => d.ServiceType == typeof(ScopedProbe) && d.ImplementationType == typeof(ScopedProbe) && d.Lifetime == ServiceLifetime.Scoped);
+        Assert.Contains(services, d => d.ImplementationInstance is StartupSeen seen && seen.Configuration == configuration);
+    }
+
+    [Fact]
+    public void GetMd5_GivesLowercaseHex()
+    {
+        Assert.Equal("900150983cd24fb0d6963f7d28e17f72", MD5Hash.GetMd5("abc"));
+    }
+}
