@@ -61,7 +61,10 @@ public static class App
     // 释放所有非托管对象实例
     public static void DisposeUnmanagedObjects()
     {
-        // Clear only empties the bag; it does not call Dispose on the instances.
+        foreach (var unmanagedObject in UnmanagedObjects)
+        {
+            unmanagedObject.Dispose();
+        }
         UnmanagedObjects.Clear();
     }
 }

@@ -16,7 +16,8 @@ public class ApplicationServiceControllerFeatureProvider : ControllerFeatureProv
         if (typeof(IApplicationService).IsAssignableFrom(typeInfo) &&
             typeInfo.IsInterface == false &&
             typeInfo.IsAbstract == false &&
-            typeInfo.IsGenericType == false && typeInfo.IsPublic)
+            typeInfo.IsGenericType == false && typeInfo.IsPublic &&
+            typeInfo.GetCustomAttribute<NonDynamicAttribute>() == null)
         {
             return true;
         }

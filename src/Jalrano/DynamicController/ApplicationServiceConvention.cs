@@ -42,9 +42,7 @@ public partial class ApplicationServiceConvention : IApplicationModelConvention
     private void ConfigureSelector(ActionModel action, string? areaPrefix)
     {
 
-        // Removing while moving forward skips the element right after each removal. Two adjacent
-        // route-less selectors leave the second one in place.
-        for (int i = 0; i < action.Selectors.Count; i++)
+        for (int i = action.Selectors.Count - 1; i >= 0; i--)
         {
             if (action.Selectors[i].AttributeRouteModel == null)
             {
@@ -53,7 +51,10 @@ public partial class ApplicationServiceConvention : IApplicationModelConvention
         }
 
 
-        CheckNoMapMethod(action);
+        if (CheckNoMapMethod(action))
+        {
+            return;
+        }
 
         // Existing selectors keep their attribute route, and only route-less ones get the computed
         // template. The HTTP verb constraint is added only when no selector is left.
@@ -82,20 +83,22 @@ public partial class ApplicationServiceConvention : IApplicationModelConvention
                     break;
                 case "POST":
                     selectorModel.EndpointMetadata.Add(new HttpPostAttribute());
-                    // Parameters are bound from the body only for POST and PUT; GET and DELETE
-                    // keep the default binding sources.
+                    // Parameters are bound from the body only for POST, PUT and PATCH; GET and
+                    // DELETE keep the default binding sources.
                     BindingParameters(action);
                     break;
                 case "PUT":
                     selectorModel.EndpointMetadata.Add(new HttpPutAttribute());
                     BindingParameters(action);
                     break;
+                case "PATCH":
+                    selectorModel.EndpointMetadata.Add(new HttpPatchAttribute());
+                    BindingParameters(action);
+                    break;
                 case "DELETE":
                     selectorModel.EndpointMetadata.Add(new HttpDeleteAttribute());
                     break;
                 default:
-                    // GetHttpMethod can return "PATCH", which lands here and stops application
-                    // model building with an exception.
                     throw new Exception($"Unsupported http verb: {method}.");
             }
 
@@ -121,9 +124,9 @@ public partial class ApplicationServiceConvention : IApplicationModelConvention
         var template = new StringBuilder();
 
         var serviceName = action.Controller.ControllerName;
-        // Checks are in order and the first match wins. Since "ApplicationService" and
-        // "AppService" both end in "Service", only the "Service" branch strips them. For example,
-        // "UserAppService" becomes "UserApp".
+        // Checks are in order and the first match wins. "ApplicationService" and "AppService" are
+        // stripped whole before the "Service" branch is tried. For example, "UserAppService"
+        // becomes "User".
         if (serviceName.EndsWith("Application"))
         {
             serviceName = serviceName.Substring(0, serviceName.Length - "Application".Length);

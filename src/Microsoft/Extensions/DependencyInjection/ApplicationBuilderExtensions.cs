@@ -17,6 +17,10 @@ public static class ApplicationBuilderExtensions
         builder.Configuration.AddJsonFile($"Conf/appsettings.{builder.Environment.EnvironmentName}.json", optional: true, reloadOnChange: true);
 
 
+        JalranoOptions options = new();
+        configure?.Invoke(options);
+        App.Options = options;
+
         builder.Services.AddRegInject(builder.Configuration);
     }
 }

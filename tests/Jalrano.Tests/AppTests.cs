@@ -1,8 +1,12 @@
 using Jalrano;
 using Jalrano.DependencyInjection;
 using Jalrano.Utility;
+using Microsoft.AspNetCore.Builder;
 using Microsoft.Extensions.Configuration;
 using Microsoft.Extensions.DependencyInjection;
+
+// App keeps its state in statics, and the example host runs AddJalrano too.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Jalrano.Tests;
 
@@ -32,7 +36,14 @@ public class ProbeStartup : IAppStartup
     }
 }
 
-public class RegistrationTests
+public class DisposeProbe : IDisposable
+{
+    public bool Disposed { get; private set; }
+
+    public void Dispose() => Disposed = true;
+}
+
+public class AppTests
 {
     [Fact]
     public void AddRegInject_RegistersMarkedClassesByLifetimeAndRunsStartups()
@@ -46,6 +57,26 @@ public class RegistrationTests
         Assert.Contains(services, d => d.ServiceType == typeof(TransientProbe) && d.ImplementationType == typeof(TransientProbe) && d.Lifetime == ServiceLifetime.Transient);
         Assert.Contains(services, d => d.ServiceType == typeof(ScopedProbe) && d.ImplementationType == typeof(ScopedProbe) && d.Lifetime == ServiceLifetime.Scoped);
         Assert.Contains(services, d => d.ImplementationInstance is StartupSeen seen && seen.Configuration == configuration);
+    }
+
+    [Fact]
+    public void AddJalrano_PublishesTheConfiguredOptions()
+    {
+        WebApplication.CreateBuilder().AddJalrano(o => o.AutoEntityEnablen = true);
+
+        Assert.True(App.Options!.AutoEntityEnablen);
+    }
+
+    [Fact]
+    public void DisposeUnmanagedObjects_DisposesEachThenClears()
+    {
+        var probe = new DisposeProbe();
+        App.UnmanagedObjects.Add(probe);
+
+        App.DisposeUnmanagedObjects();
+
+        Assert.True(probe.Disposed);
+        Assert.Empty(App.UnmanagedObjects);
     }
 
     [Fact]
