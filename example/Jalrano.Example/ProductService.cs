@@ -1,0 +1,7 @@
+using Microsoft.EntityFrameworkCore;
+
+namespace Jalrano.Example;
+
+public class ProductService(DbContext context) : BaseEntityService<Product>(context)
+{
+}
