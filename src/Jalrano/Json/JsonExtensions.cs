@@ -7,7 +7,7 @@ public static class JsonExtensions
 {
     public static string ToJson(this object value)
     {
-        return JsonSerializer.Serialize(value, value.GetType());
+        return JsonSerializer.Serialize(value);
     }
 
     public static T? ToObject<T>(this string json)
