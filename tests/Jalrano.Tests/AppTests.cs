@@ -14,8 +14,11 @@ public interface ISingletonProbe
 {
 }
 
-public class SingletonProbe : ISingletonProbe, ISingleton
+public class SingletonProbe : IDisposable, ISingletonProbe, ISingleton
 {
+    public void Dispose()
+    {
+    }
 }
 
 public class TransientProbe : ITransient
@@ -33,6 +36,11 @@ public class ProbeStartup : IAppStartup
     public void ConfigureServices(IServiceCollection services, IConfiguration configuration)
     {
         services.AddSingleton(new StartupSeen(configuration));
+    }
+
+    public void ConfigureMore(IServiceCollection services)
+    {
+        services.AddSingleton(this);
     }
 }
 
@@ -57,14 +65,17 @@ public class AppTests
         Assert.Contains(services, d => d.ServiceType == typeof(TransientProbe) && d.ImplementationType == typeof(TransientProbe) && d.Lifetime == ServiceLifetime.Transient);
         Assert.Contains(services, d => d.ServiceType == typeof(ScopedProbe) && d.ImplementationType == typeof(ScopedProbe) && d.Lifetime == ServiceLifetime.Scoped);
         Assert.Contains(services, d => d.ImplementationInstance is StartupSeen seen && seen.Configuration == configuration);
+        Assert.Contains(services, d => d.ImplementationInstance is ProbeStartup);
     }
 
     [Fact]
-    public void AddJalrano_PublishesTheConfiguredOptions()
+    public void AddJalrano_PublishesTheConfiguredOptionsAndConfiguration()
     {
-        WebApplication.CreateBuilder().AddJalrano(o => o.AutoEntityEnablen = true);
+        var builder = WebApplication.CreateBuilder();
+        builder.AddJalrano(o => o.AutoEntityEnablen = true);
 
         Assert.True(App.Options!.AutoEntityEnablen);
+        Assert.Same(builder.Configuration, App.Configuration);
     }
 
     [Fact]

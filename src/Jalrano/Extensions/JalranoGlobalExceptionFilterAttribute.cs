@@ -29,7 +29,7 @@ namespace Jalrano.Extensions
             // filter neither logs nor replaces it.
             if (!context.ExceptionHandled)
             {
-                _logger.LogError(context.HttpContext.Request.Path, context.Exception);
+                _logger.LogError(context.Exception, "{Path}", context.HttpContext.Request.Path);
                 context.Result = new ObjectResult(new ResultValue()
                 {
                     Code = CodeStatus.Exception,

@@ -20,12 +20,13 @@ namespace Jalrano.Extensions
                 {
                     return;
                 }
+                // An error status such as 404 or 400 is kept, and its envelope says Error.
                 context.Result = new ObjectResult(new ResultValue()
                 {
-                    Code = CodeStatus.OK,
+                    Code = action.StatusCode >= 400 ? CodeStatus.Error : CodeStatus.OK,
                     Msg = "",
                     Data = action.Value
-                });
+                }) { StatusCode = action.StatusCode };
             }
         }
     }

@@ -20,6 +20,7 @@ public static class ApplicationBuilderExtensions
         JalranoOptions options = new();
         configure?.Invoke(options);
         App.Options = options;
+        App.Configuration = builder.Configuration;
 
         builder.Services.AddRegInject(builder.Configuration);
     }

@@ -89,10 +89,11 @@ public static class ServiceCollectionExtensions
 
             foreach (var key in dicts.Keys)
             {
-                // Only the first interface other than the marker is used as the service type.
-                // Declaration order decides which one wins, and a class with no other interface is
-                // registered as itself.
-                var x = dicts[key].Where(t => t != typeof(Inter)).FirstOrDefault();
+                // Only the first interface other than the marker, declared in the scanned assemblies,
+                // is used as the service type, so framework interfaces such as IDisposable are
+                // skipped. Declaration order decides which one wins, and a class with no other
+                // interface is registered as itself.
+                var x = dicts[key].Where(t => t != typeof(Inter) && App.Assemblies.Contains(t.Assembly)).FirstOrDefault();
 
                 switch (serviceLifetime)
                 {
@@ -153,16 +154,16 @@ public static class ServiceCollectionExtensions
         foreach (var key in dicts.Keys)
         {
             var instance = Activator.CreateInstance(key) as IAppStartup;
-            // Matches any public void method whose first parameter is IServiceCollection. It is
-            // always invoked with exactly (services, configuration), so a method with any other
-            // parameter count or types throws at invoke.
+            // Matches any public void method whose first parameter is IServiceCollection. A method
+            // with only that parameter gets the services; any other is invoked with
+            // (services, configuration), so more parameters or other types throw at invoke.
             var methodInfos = key.GetMethods(BindingFlags.Public | BindingFlags.Instance).Where(u => u.ReturnType == typeof(void)
             && u.GetParameters().Length > 0 && u.GetParameters().First().ParameterType == typeof(IServiceCollection));
             if (methodInfos.Any())
             {
                 foreach (var methodInfo in methodInfos)
                 {
-                    methodInfo.Invoke(instance, new object[] { services, configuration });
+                    methodInfo.Invoke(instance, methodInfo.GetParameters().Length == 1 ? new object[] { services } : new object[] { services, configuration });
                 }
             }
         }
