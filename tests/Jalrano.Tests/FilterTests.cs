@@ -20,7 +20,7 @@ public class FilterTests
         new Jalrano.Extensions.ResultFilterAttribute().OnResultExecuting(context);
 
         var result = Assert.IsType<ObjectResult>(context.Result);
-        Assert.Equal(404, result.StatusCode);
+        Assert.Equal(StatusCodes.Status404NotFound, result.StatusCode);
         Assert.Equal(CodeStatus.Error, ((ResultValue)result.Value!).Code);
     }
 

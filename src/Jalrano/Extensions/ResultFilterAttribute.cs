@@ -1,3 +1,4 @@
+using Microsoft.AspNetCore.Http;
 using Microsoft.AspNetCore.Http.HttpResults;
 using Microsoft.AspNetCore.Mvc;
 using Microsoft.AspNetCore.Mvc.Controllers;
@@ -11,22 +12,22 @@ namespace Jalrano.Extensions
         {
             // Only ObjectResult values are wrapped; other result types such as files or status
             // codes pass through untouched.
-            var action = (context as ResultExecutingContext)?.Result as ObjectResult;
-            if (action is not null)
+            var result = context.Result as ObjectResult;
+            if (result is not null)
             {
                 // A value that is already a ResultValue is returned as is, so envelopes are never
                 // nested.
-                if (action.Value is ResultValue)
+                if (result.Value is ResultValue)
                 {
                     return;
                 }
                 // An error status such as 404 or 400 is kept, and its envelope says Error.
                 context.Result = new ObjectResult(new ResultValue()
                 {
-                    Code = action.StatusCode >= 400 ? CodeStatus.Error : CodeStatus.OK,
+                    Code = result.StatusCode >= StatusCodes.Status400BadRequest ? CodeStatus.Error : CodeStatus.OK,
                     Msg = "",
-                    Data = action.Value
-                }) { StatusCode = action.StatusCode };
+                    Data = result.Value
+                }) { StatusCode = result.StatusCode };
             }
         }
     }
