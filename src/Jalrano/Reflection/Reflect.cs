@@ -62,8 +62,7 @@ namespace Jalrano.Reflection
         {
             // Returns null when the type is missing, but throws when the assembly cannot be
             // loaded.
-            Type? type = GetAssembly(assemblyName).GetType(typeFullName);
-            return type;
+            return GetAssembly(assemblyName).GetType(typeFullName);
         }
         /// <summary>
         /// 根据程序集名称及类型全名返回该类型实例
@@ -73,8 +72,7 @@ namespace Jalrano.Reflection
         /// <returns></returns>
         internal static Type? GetType(Assembly assembly, string typeFullName)
         {
-            Type? type = assembly.GetType(typeFullName);
-            return type;
+            return assembly.GetType(typeFullName);
         }
         /// <summary>
         /// 根据程序集名称及类型全名返回该类型实例
@@ -84,9 +82,8 @@ namespace Jalrano.Reflection
         /// <returns></returns>
         internal static Type? GetType(MemoryStream assembly, string typeFullName)
         {
-            Assembly assembly1 = LoadAssembly(assembly);
             // The null-forgiving operator does not stop a null result when the type is absent.
-            return assembly1.GetType(typeFullName)!;
+            return LoadAssembly(assembly).GetType(typeFullName)!;
         }
 
         /// <summary>
@@ -106,7 +103,7 @@ namespace Jalrano.Reflection
         /// <returns></returns>
         internal static string GetAssemblyName(Type type)
         {
-            return GetAssemblyName(type.GetTypeInfo())!;
+            return GetAssemblyName(type.GetTypeInfo());
         }
 
         /// <summary>
@@ -116,7 +113,7 @@ namespace Jalrano.Reflection
         /// <returns></returns>
         internal static string GetAssemblyName(TypeInfo typeInfo)
         {
-            return GetAssemblyName(typeInfo.Assembly)!;
+            return GetAssemblyName(typeInfo.Assembly);
         }
     }
 }
