@@ -62,8 +62,7 @@ public partial class ApplicationServiceConvention : IApplicationModelConvention
         {
             foreach (var selectorModel in action.Selectors)
             {
-                var atr = new AttributeRouteModel(new RouteAttribute(areaPrefix + CalculateRouteTemplate(action)));
-                selectorModel.AttributeRouteModel ??= atr;
+                selectorModel.AttributeRouteModel ??= new AttributeRouteModel(new RouteAttribute(areaPrefix + CalculateRouteTemplate(action)));
             }
         }
         else
