@@ -66,11 +66,11 @@ public static class ServiceCollectionExtensions
     {
         return null;
     }
-    private static void InjectionService<Inter>(this IServiceCollection services, ServiceLifetime serviceLifetime = ServiceLifetime.Scoped)
+    private static void InjectionService<TMarker>(this IServiceCollection services, ServiceLifetime serviceLifetime = ServiceLifetime.Scoped)
     {
         // Scans every type in App.Assemblies. A type that fails to load makes GetTypes throw,
         // which stops registration.
-        var injectServices = App.Assemblies.SelectMany(u => u.GetTypes()).Where(j => typeof(Inter).IsAssignableFrom(j) && j.IsClass && !j.IsInterface && !j.IsAbstract);
+        var injectServices = App.Assemblies.SelectMany(u => u.GetTypes()).Where(j => typeof(TMarker).IsAssignableFrom(j) && j.IsClass && !j.IsInterface && !j.IsAbstract);
 
         List<Type> types = new();
         if (injectServices is not null && injectServices.Any())
@@ -93,15 +93,15 @@ public static class ServiceCollectionExtensions
                 // is used as the service type, so framework interfaces such as IDisposable are
                 // skipped. Declaration order decides which one wins, and a class with no other
                 // interface is registered as itself.
-                var x = dicts[key].Where(t => t != typeof(Inter) && App.Assemblies.Contains(t.Assembly)).FirstOrDefault();
+                var serviceType = dicts[key].Where(t => t != typeof(TMarker) && App.Assemblies.Contains(t.Assembly)).FirstOrDefault();
 
                 switch (serviceLifetime)
                 {
                     case ServiceLifetime.Scoped:
 
-                        if (x != null)
+                        if (serviceType != null)
                         {
-                            services.AddScoped(x, key);
+                            services.AddScoped(serviceType, key);
                         }
                         else
                         {
@@ -109,9 +109,9 @@ public static class ServiceCollectionExtensions
                         }
                         break;
                     case ServiceLifetime.Singleton:
-                        if (x != null)
+                        if (serviceType != null)
                         {
-                            services.AddSingleton(x, key);
+                            services.AddSingleton(serviceType, key);
                         }
                         else
                         {
@@ -119,9 +119,9 @@ public static class ServiceCollectionExtensions
                         }
                         break;
                     case ServiceLifetime.Transient:
-                        if (x != null)
+                        if (serviceType != null)
                         {
-                            services.AddTransient(x, key);
+                            services.AddTransient(serviceType, key);
                         }
                         else
                         {
