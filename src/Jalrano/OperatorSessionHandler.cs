@@ -33,7 +33,7 @@ namespace Jalrano
             // The id claim is read even when a token claim is present, so it must always exist.
             string operatorId = _httpContextAccessor.HttpContext.User.FindFirst("id").Value;
             string? token = _httpContextAccessor.HttpContext.User.FindFirst("token")?.Value;
-            string base64Str; 
+            string json; 
             // A non-empty token claim takes precedence, and the profile is then keyed by the token
             // itself.
             if (string.IsNullOrEmpty(token))
@@ -45,7 +45,7 @@ namespace Jalrano
                     throw new InvalidOperationException("No user is currently logged in.");
                 }
 
-                base64Str = session.GetString("OperatorId" + operatorId).FromBase64String();
+                json = session.GetString("OperatorId" + operatorId).FromBase64String();
             }
             else
             {
@@ -54,11 +54,11 @@ namespace Jalrano
                     throw new InvalidOperationException("No user is currently logged in.");
                 }
 
-                base64Str = session.GetString(token).FromBase64String();
+                json = session.GetString(token).FromBase64String();
             }
            
             // The session holds Base64 text of JSON, which is decoded above before parsing.
-            return base64Str.ToObject<OperatorModel>();
+            return json.ToObject<OperatorModel>();
         }
         public void AssignCurrentOperator(OperatorModel model, string token = "")
         {
