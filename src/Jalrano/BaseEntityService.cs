@@ -52,7 +52,7 @@ public class BaseEntityService<T>(DbContext context) : IService where T : class
     {
         // UpdateRange marks every property as modified, so null values are written, unlike
         // UpdateAsync.
-        _context.Set<T>().UpdateRange((entities));
+        _context.Set<T>().UpdateRange(entities);
         return await _context.SaveChangesAsync();
     }
 
